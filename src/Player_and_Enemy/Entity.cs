@@ -48,7 +48,7 @@ public class Entity : MonoBehaviour
 
     }
 
-    public virtual void TakeDamage(float dmg, Color textColor, bool _isCrit)
+    public virtual void TakeDamage(float dmg, Color textColor, bool _isCrit = false)
     {
         if (overshield != null)
         {

@@ -93,7 +93,7 @@ public class Player : Entity
         }
     }
 
-    public override void TakeDamage(float dmg, Color textColor, bool _isCrit)
+    public override void TakeDamage(float dmg, Color textColor, bool _isCrit = false)
     {
         base.TakeDamage(dmg, Color.red, _isCrit);
         UIManager.instance.healthBar.value = currentHealth;

@@ -101,7 +101,7 @@ public class Enemy : Entity
         }
     }
 
-    public override void TakeDamage(float dmg, Color textColor, bool _isCrit)
+    public override void TakeDamage(float dmg, Color textColor, bool _isCrit = false)
     {
         base.TakeDamage(dmg, textColor, _isCrit);
 

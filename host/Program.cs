@@ -1,0 +1,103 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+// The start: does the engine host's part. Loads the main menu, then reads a player's commands,
+// one a line, from standard input until it ends or the game quits.
+public static class Program
+{
+    private static readonly Dictionary<string, string> buttons = new Dictionary<string, string>
+    {
+        ["w"] = "<Keyboard>/w", ["a"] = "<Keyboard>/a", ["s"] = "<Keyboard>/s", ["d"] = "<Keyboard>/d", ["e"] = "<Keyboard>/e",
+        ["q"] = "<Keyboard>/q", ["space"] = "<Keyboard>/space", ["tab"] = "<Keyboard>/tab", ["escape"] = "<Keyboard>/escape",
+        ["mouse0"] = "<Mouse>/leftButton", ["mouse1"] = "<Mouse>/rightButton"
+    };
+
+    private static GameObject hovered;
+
+    public static void Main()
+    {
+        string saveFolder = Environment.GetEnvironmentVariable("GAME_SAVE_DIR")
+            ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Zalvitix");
+        Start(saveFolder);
+        string line;
+        while (!Engine.Quit && (line = Console.ReadLine()) != null)
+        {
+            Console.Write(Command(line));
+        }
+    }
+
+    public static void Start(string saveFolder)
+    {
+        Engine.Reset();
+        Directory.CreateDirectory(saveFolder);
+        Engine.PersistentDataPath = saveFolder;
+        Scenes.Load();
+        Engine.LoadScene(0);
+    }
+
+    public static string Command(string line)
+    {
+        string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0 || words[0].StartsWith("#"))
+        {
+            return "";
+        }
+        string argument = words.Length > 1 ? words[1] : null;
+        switch (words[0])
+        {
+            case "down" when argument != null && buttons.ContainsKey(argument):
+                Engine.SetButton(buttons[argument], true);
+                return "";
+            case "up" when argument != null && buttons.ContainsKey(argument):
+                Engine.SetButton(buttons[argument], false);
+                return "";
+            case "press" when argument != null && buttons.ContainsKey(argument):
+                Engine.SetButton(buttons[argument], true);
+                Engine.Step();
+                Engine.SetButton(buttons[argument], false);
+                return "";
+            case "aim" when words.Length == 3 && Camera.main != null:
+                Engine.MousePosition = Camera.main.WorldToScreenPoint(new Vector3(Number(words[1]), Number(words[2]), 0));
+                return "";
+            case "click" when Engine.FindActive(argument ?? "")?.GetComponent<Button>() != null:
+                Engine.FindActive(argument).GetComponent<Button>().onClick.Invoke();
+                return "";
+            case "hover":
+                Hover(argument == null ? null : Engine.FindActive(argument));
+                return "";
+            case "wait" when argument != null:
+                Engine.Run(Number(argument));
+                return Engine.Quit ? "The game has quit.\n" : "";
+            case "seed" when argument != null:
+                UnityEngine.Random.InitState(int.Parse(argument));
+                return "";
+            case "show":
+                return $"--- scene {Engine.Scene}, frame {Engine.Frame} ---\n{Engine.Describe()}";
+        }
+        return $"Unknown or unusable command: {line.Trim()}\n";
+    }
+
+    private static void Hover(GameObject target)
+    {
+        if (hovered)
+        {
+            hovered.GetComponents<IPointerExitHandler>().ToList().ForEach(handler => handler.OnPointerExit(new PointerEventData()));
+        }
+        hovered = target;
+        if (hovered)
+        {
+            hovered.GetComponents<IPointerEnterHandler>().ToList().ForEach(handler => handler.OnPointerEnter(new PointerEventData()));
+        }
+    }
+
+    private static float Number(string text)
+    {
+        return float.Parse(text, CultureInfo.InvariantCulture);
+    }
+}
