@@ -49,6 +49,11 @@ public static class Program
             return "";
         }
         string argument = words.Length > 1 ? words[1] : null;
+        if ((words[0] == "click" || words[0] == "hover") && Engine.FindActive("FadeSquare") != null)
+        {
+            // The fade square lies over the whole screen and takes the pointer while it is shown.
+            return "The screen is fading: the pointer reaches nothing.\n";
+        }
         switch (words[0])
         {
             case "down" when argument != null && buttons.ContainsKey(argument):
@@ -66,10 +71,10 @@ public static class Program
                 Engine.MousePosition = Camera.main.WorldToScreenPoint(new Vector3(Number(words[1]), Number(words[2]), 0));
                 return "";
             case "click" when Engine.FindActive(argument ?? "")?.GetComponent<Button>() != null:
-                Engine.FindActive(argument).GetComponent<Button>().onClick.Invoke();
+                Engine.Step(Engine.FindActive(argument).GetComponent<Button>().onClick.Invoke);
                 return "";
             case "hover":
-                Hover(argument == null ? null : Engine.FindActive(argument));
+                Engine.Step(() => Hover(argument == null ? null : Engine.FindActive(argument)));
                 return "";
             case "wait" when argument != null:
                 Engine.Run(Number(argument));

@@ -119,7 +119,8 @@ namespace UnityEngine
             }
         }
 
-        public static void Step()
+        // One frame; pointer events (the EventSystem's part) are handed in and run before Update.
+        public static void Step(Action pointerEvents = null)
         {
             Frame++;
             unscaledTime += FrameTime;
@@ -132,6 +133,14 @@ namespace UnityEngine
                 Physics2D.Step(Time.deltaTime);
             }
             RunStarts();
+            try
+            {
+                pointerEvents?.Invoke();
+            }
+            catch (Exception e)
+            {
+                Console.Error.WriteLine(e);
+            }
             SendAll("Update");
             foreach (Animator animator in Live<Animator>())
             {
