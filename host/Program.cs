@@ -23,7 +23,7 @@ public static class Program
     public static void Main()
     {
         string saveFolder = Environment.GetEnvironmentVariable("GAME_SAVE_DIR")
-            ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Zalvitix");
+            ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "SurvivalShooter");
         Start(saveFolder);
         string line;
         while (!Engine.Quit && (line = Console.ReadLine()) != null)

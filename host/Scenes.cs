@@ -45,7 +45,7 @@ public static class Scenes
         GameObject instructions = Page(canvas, "InstructionsPage", "Move with W/A/S/D, aim with the mouse, shoot with the left button.");
         GameObject instructionsTwo = Page(canvas, "InstructionsTwoPage", "Right button swings, Space dashes, Q turns on berserk, E interacts.");
         GameObject instructionsThree = Page(canvas, "InstructionsThreePage", "Kill enemies in soul harvesters to earn chests; Tab opens the inventory.");
-        GameObject credits = Page(canvas, "CreditsPage", "Made by Zalvitix and friends.");
+        GameObject credits = Page(canvas, "CreditsPage", "Credits");
         Image fade = Picture(canvas, "FadeSquare", "black");
         fade.color = new Color(0, 0, 0, 1);
         GameObject menu = Make("MainMenu", canvas);

@@ -32,6 +32,7 @@ namespace UnityEngine
         // A fresh start of the program: no objects, assets, coroutines, pressed buttons or enabled actions.
         public static void Reset()
         {
+            Unload();
             objects.Clear();
             coroutines.Clear();
             destroyQueue.Clear();
@@ -78,14 +79,19 @@ namespace UnityEngine
 
         public static void LoadScene(int index)
         {
+            Unload();
+            Scene = index;
+            Build(sceneBuilders[index]);
+        }
+
+        private static void Unload()
+        {
             foreach (GameObject go in Objects().Where(go => go.transform.parent == null).ToList())
             {
                 Teardown(go);
             }
             destroyQueue.Clear();
             coroutines.Clear();
-            Scene = index;
-            Build(sceneBuilders[index]);
         }
 
         internal static void RequestScene(int index) => pendingScene = index;

@@ -138,6 +138,15 @@ public class Player : Entity
     public void GainEssence(float amount)
     {
         essenceHeld += amount;
+        UIManager.instance.essenceText.text = Mathf.RoundToInt(essenceHeld).ToString();
+    }
+
+    public float EssenceHeld
+    {
+        get
+        {
+            return essenceHeld;
+        }
     }
 
     public void GainXp(float _xp)

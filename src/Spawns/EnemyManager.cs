@@ -152,7 +152,7 @@ public class EnemyManager : MonoBehaviour
         yield return new WaitForSeconds(4);
 
         wave++;
-        
+        updateChests?.Invoke(wave);
 
         if (wave % 5 == 0)
         {

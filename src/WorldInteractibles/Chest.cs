@@ -5,19 +5,39 @@ public class Chest : MonoBehaviour, IInteractable
 {
     private float basePrice = 50;
     private float price;
-    private Item item;
-    private GameObject itemPickup;
-    private Sprite openedState;
-    private TextMeshProUGUI priceText;
+    [SerializeField] private Item item;
+    [SerializeField] private GameObject itemPickup;
+    [SerializeField] private Sprite openedState;
+    [SerializeField] private TextMeshProUGUI priceText;
 
     void Start()
     {
         EnemyManager.updateChests += RaisePrice;
+        RaisePrice(EnemyManager.instance.Wave);
     }
 
     private void OnDisable()
     {
         EnemyManager.updateChests -= RaisePrice;
+    }
+
+    private void OnTriggerEnter2D(Collider2D collision)
+    {
+        if (collision.TryGetComponent<PlayerMovement>(out PlayerMovement playerMovement))
+        {
+            playerMovement.CheckNearestInteractable(gameObject);
+            UIManager.instance.ChangeInteractText("E: open for " + priceText.text);
+            UIManager.instance.EnableInteractText();
+        }
+    }
+
+    private void OnTriggerExit2D(Collider2D collision)
+    {
+        if (collision.TryGetComponent<PlayerMovement>(out PlayerMovement playerMovement))
+        {
+            playerMovement.CheckNearestInteractable(null);
+            UIManager.instance.DisableInteractText();
+        }
     }
 
     public void Interact(float essence) {

@@ -114,6 +114,10 @@ public class Enemy : Entity
             // Award player with Exp
             OnDeathExp?.Invoke(xpValue);
             OnDeath?.Invoke();
+            if (thePlayer != null)
+            {
+                thePlayer.GetComponent<Player>().GainEssence(essenceValue);
+            }
 
             if (!isBossEnemy)
             {

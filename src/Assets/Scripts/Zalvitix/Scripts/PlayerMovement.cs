@@ -150,6 +150,10 @@ public class PlayerMovement : MonoBehaviour
                 player.inventory.AddItem(Instantiate(nearbyInteractable.GetComponent<ItemPickup>().GetItem()));
                 Destroy(nearbyInteractable);
             }
+            else if (nearbyInteractable.TryGetComponent<IInteractable>(out IInteractable interactable))
+            {
+                interactable.Interact(player.EssenceHeld);
+            }
         }
     }
 
