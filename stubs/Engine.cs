@@ -458,8 +458,9 @@ namespace UnityEngine
                     string line = component switch
                     {
                         SpriteRenderer r when r.enabled && (r.isVisible || Camera.main == null) => $"{go.name} at {go.transform.position}",
-                        TMPro.TMP_Text t when t.enabled && t.alpha > 0 && !string.IsNullOrEmpty(t.text) => $"text {go.name}: \"{t.text}\"",
-                        UI.Slider s => $"bar {go.name}: {s.value:0.#}/{s.maxValue:0.#}",
+                        TMPro.TMP_Text t when t.enabled && t.alpha > 0 && !string.IsNullOrEmpty(t.text) =>
+                            $"text {go.name}: \"{t.text}\"" + (t.color == Color.white ? "" : $" {t.color}"),
+                        UI.Slider s => $"bar {(go.transform.root.name == "Canvas" ? "" : go.transform.root.name + "/")}{go.name}: {s.value:0.#}/{s.maxValue:0.#}",
                         UI.Image i when i.enabled && i.sprite != null => $"image {go.name}: {i.sprite.name}",
                         _ => null
                     };
