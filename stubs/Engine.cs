@@ -105,6 +105,7 @@ namespace UnityEngine
             else
             {
                 buttonsDown.Remove(path);
+                buttonsBefore.Remove(path);
             }
         }
 
