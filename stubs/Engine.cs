@@ -452,7 +452,7 @@ namespace UnityEngine
         public static string Describe()
         {
             var screen = new StringBuilder();
-            foreach (GameObject go in Objects().Where(go => go.activeInHierarchy))
+            foreach (GameObject go in Objects().Where(go => go.activeInHierarchy && !(go.GetComponentInParent<CanvasGroup>()?.alpha <= 0)))
             {
                 foreach (Component component in go.components)
                 {
