@@ -40,6 +40,7 @@ namespace UnityEngine
             buttonsBefore.Clear();
             enabledActions.Clear();
             Quit = false;
+            MousePosition = Vector2.zero;
             Scene = pendingScene = -1;
             Time.timeScale = 1f;
         }

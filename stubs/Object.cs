@@ -8,7 +8,13 @@ namespace UnityEngine
 {
     public class Object
     {
-        public string name;
+        [NonSerialized] private string objectName;
+
+        public virtual string name
+        {
+            get => objectName;
+            set => objectName = value;
+        }
         [NonSerialized] internal bool destroyed;
         [NonSerialized] internal bool dying;
 
