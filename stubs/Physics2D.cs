@@ -121,11 +121,19 @@ namespace UnityEngine
             contacts = now;
         }
 
+        // Sent to both colliders' objects, and to the object of the rigidbody a child collider belongs to.
         private static void Message(Collider2D a, Collider2D b, string message)
         {
             bool collision = message.StartsWith("OnCollision");
-            Engine.SendToObject(a.gameObject, message, collision ? new Collision2D(b) : b);
-            Engine.SendToObject(b.gameObject, message, collision ? new Collision2D(a) : a);
+            foreach ((Collider2D self, Collider2D other) in new[] { (a, b), (b, a) })
+            {
+                Engine.SendToObject(self.gameObject, message, collision ? new Collision2D(other) : other);
+                GameObject body = self.attachedRigidbody?.gameObject;
+                if (body != null && body != self.gameObject)
+                {
+                    Engine.SendToObject(body, message, collision ? new Collision2D(other) : other);
+                }
+            }
         }
 
         // Solid colliders are pushed apart; one without a rigidbody does not move.
@@ -150,7 +158,8 @@ namespace UnityEngine
             OverlapCircleAll(point, radius, layerMask).FirstOrDefault();
 
         public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask) =>
-            Colliders().Where(c => (layerMask & (1 << c.gameObject.layer)) != 0 && c.Overlaps(point, radius)).ToArray();
+            Colliders().Where(c => (layerMask & (1 << c.gameObject.layer)) != 0 && c.Overlaps(point, radius))
+                .OrderBy(c => (c.Center - point).magnitude).ToArray();
 
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
         {

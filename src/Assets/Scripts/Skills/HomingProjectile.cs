@@ -17,7 +17,7 @@ public class HomingProjectile : Projectile
     {
         if(target != null)
         {
-            transform.Translate((target.position - gameObject.transform.position).normalized * 12 * Time.deltaTime);
+            transform.Translate((target.position - gameObject.transform.position).normalized * 12 * Time.deltaTime, Space.World);
             transform.rotation = Quaternion.FromToRotation(Vector3.up, 
                 (new Vector3(target.position.x, target.position.y, 0) 
                 - new Vector3(gameObject.transform.position.x, gameObject.transform.position.y, 0)).normalized);
