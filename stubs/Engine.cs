@@ -73,7 +73,7 @@ namespace UnityEngine
         {
             T asset = (T)Activator.CreateInstance(typeof(T), true);
             asset.name = typeof(T).Name;
-            fill?.Invoke(asset);
+            fill(asset);
             Send(asset, "OnEnable");
             return asset;
         }
@@ -197,7 +197,7 @@ namespace UnityEngine
         {
             foreach (MonoBehaviour behaviour in Live<MonoBehaviour>())
             {
-                if (behaviour.started && behaviour.enabled && !behaviour.dying && behaviour.gameObject.activeInHierarchy)
+                if (behaviour.started && behaviour.enabled && !behaviour.dying)
                 {
                     Send(behaviour, message);
                 }

@@ -154,11 +154,6 @@ namespace UnityEngine
 
     public class ScriptableObject : Object
     {
-        public static T CreateInstance<T>() where T : ScriptableObject
-        {
-            T asset = Engine.LoadAsset<T>(null);
-            return asset;
-        }
     }
 
     [AttributeUsage(AttributeTargets.Field)]
