@@ -92,7 +92,7 @@ public static class GameAssets
 
         MeleePrefab = Enemy<MeleeEnemy>("Melee", Numbers.MeleeHealth, Numbers.MeleeSpeed, Numbers.MeleeReach, Numbers.EnemyXp, Numbers.EnemyEssence,
             Weapon_(Numbers.MeleeDamage, Numbers.MeleeRate, 0, 1, 0, null));
-        Make("Reach", MeleePrefab.transform, 0, 0, "EnemyAttack").Circle(Numbers.MeleeAttackRadius, true);
+        MeleePrefab.Circle(Numbers.MeleeAttackRadius, true).excludeLayers = ~LayerMask.GetMask("Player");
         RangedPrefab = Enemy<RangedEnemy>("Ranged", Numbers.RangedHealth, Numbers.RangedSpeed, Numbers.RangedReach, Numbers.EnemyXp, Numbers.EnemyEssence,
             Weapon_(Numbers.RangedDamage, Numbers.RangedRate, Numbers.RangedShotSpeed, 1, Numbers.EnemyShotLifetime, EnemyShotPrefab));
         ImpPrefab = Enemy<Imp>("Imp", Numbers.RangedHealth, Numbers.RangedSpeed, Numbers.ImpReach, Numbers.EnemyXp, Numbers.EnemyEssence,

@@ -9,11 +9,11 @@ using static GameAssets;
 // The two scenes of the build: 0 the main menu, 1 the arena, made as Unity's scene loader would.
 public static class Scenes
 {
-    public static readonly string[] Layers = { "Player", "Enemy", "PlayerProjectile", "EnemyProjectile", "Obstacle", "Indestructible", "mine", "Pickup", "Harvester", "EnemyAttack" };
+    public static readonly string[] Layers = { "Player", "Enemy", "PlayerProjectile", "EnemyProjectile", "Obstacle", "Indestructible", "mine", "Pickup", "Harvester" };
 
     private static readonly (string, string)[] collisions =
     {
-        ("Player", "Enemy"), ("Player", "EnemyAttack"), ("Player", "EnemyProjectile"), ("Player", "Obstacle"), ("Player", "Indestructible"), ("Player", "Pickup"),
+        ("Player", "Enemy"), ("Player", "EnemyProjectile"), ("Player", "Obstacle"), ("Player", "Indestructible"), ("Player", "Pickup"),
         ("Enemy", "Enemy"), ("Enemy", "PlayerProjectile"), ("Enemy", "Obstacle"), ("Enemy", "Indestructible"), ("Enemy", "mine"), ("Enemy", "Harvester"),
         ("PlayerProjectile", "Obstacle"), ("EnemyProjectile", "Obstacle")
     };

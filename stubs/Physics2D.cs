@@ -45,7 +45,8 @@ namespace UnityEngine
     {
         public Collision2D(Collider2D other) { collider = other; }
         public Collider2D collider { get; }
-        public GameObject gameObject => collider.gameObject;
+        // The object of the collider's rigidbody where it has one, as in Unity.
+        public GameObject gameObject => collider.attachedRigidbody != null ? collider.attachedRigidbody.gameObject : collider.gameObject;
     }
 
     public struct RaycastHit2D

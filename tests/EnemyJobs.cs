@@ -257,7 +257,7 @@ public class EnemyJobs : Play
         SigilOfLight first = Spawn(HolyMinePrefab, 5, 0).GetComponent<SigilOfLight>(), second = Spawn(HolyMinePrefab, 5, 3).GetComponent<SigilOfLight>();
         first.AssignDamage(10);
         second.AssignDamage(10);
-        Enemy a = Foe(RangedPrefab, 5.8f, 0), b = Foe(MeleePrefab, 4, 5);
+        Enemy a = Foe(RangedPrefab, 5.8f, 0), b = Foe(RangedPrefab, 4, 5);
         Do("wait 0.15");
         Assert.True(first);
         for (int i = 0; i < 10 && a.CurrentHealth == 25; i++)
@@ -269,10 +269,10 @@ public class EnemyJobs : Play
         Assert.False(a.GetComponent<Pathfinding.AIPath>().enabled);
         Assert.True(a.GetComponent<Rigidbody2D>().velocity.x > 0);
         Assert.True(second);
-        Assert.Equal(35f, b.CurrentHealth);
+        Assert.Equal(25f, b.CurrentHealth);
         Do("wait 0.25");
         Assert.False(second);
-        Assert.Equal(25f, b.CurrentHealth);
+        Assert.Equal(15f, b.CurrentHealth);
     }
 
     [Fact]

@@ -101,11 +101,14 @@ public class PlayerJobs : Play
         Arena();
         Player p = ThePlayer;
         Collider2D col = p.GetComponent<Collider2D>();
-        Do("down d", "wait 0.2", "up d", "wait 0.05", "press space");
+        Do("down d", "wait 0.2", "up d", "wait 0.05");
         float x = p.transform.position.x;
+        Melee(x + 2, 0);
+        Do("press space");
         Assert.Equal(LayerMask.GetMask("Enemy", "Indestructible", "EnemyProjectile"), (int)col.excludeLayers);
         Do("wait 0.3");
         Assert.True(p.transform.position.x - x > 4);
+        Assert.Equal(100, p.CurrentHealth);
         Assert.Equal(0, (int)col.excludeLayers);
         Do("wait 1.5");
         Assert.Contains("bar DashBar: 1.7/3", Screen());
@@ -214,15 +217,15 @@ public class PlayerJobs : Play
         Do("wait 0.5");
         Assert.Equal(6.5f, p.GetOvershield().Barrier, 3);
         Assert.Contains("bar OvershieldBar: 6.5/100", Screen());
-        Melee(1.2f, 0);
-        Assert.Equal(0.5f, p.GetOvershield().Barrier, 3);
-        Assert.Contains("bar OvershieldBar: 0.5/100", Screen());
-        Assert.Equal(100, p.CurrentHealth);
-        Do("wait 0.9");
+        Spawn(GameAssets.RangedPrefab, 6, 0);
+        Do("wait 1");
+        Assert.Equal(1.7f, p.GetOvershield().Barrier, 3);
+        Assert.Contains("bar OvershieldBar: 1.7/100", Screen());
+        Do("wait 1");
         Assert.Null(p.GetOvershield());
         Assert.Equal(100, p.CurrentHealth);
-        Do("wait 0.9");
-        Assert.Equal(94, p.CurrentHealth, 3);
+        Do("wait 1");
+        Assert.Equal(95.2f, p.CurrentHealth, 3);
     }
 
     [Fact]
