@@ -5,7 +5,7 @@ public static class Numbers
     // Player
     public const float PlayerHealth = 100f, PlayerSpeed = 5f, PlayerRegen = 0.01f, PlayerRadius = 0.5f;
     public const float MaxRadiance = 100f, FirstLevelXp = 10f, DashLength = 0.2f;
-    public const float PlayerDamage = 10f, PlayerFireRate = 3f, PlayerShotSpeed = 15f, PlayerShotSize = 1f, PlayerKnockback = 2f, PlayerShotLifetime = 2f;
+    public const float PlayerDamage = 10f, PlayerFireRate = 2f, PlayerShotSpeed = 15f, PlayerShotSize = 1f, PlayerKnockback = 2f, PlayerShotLifetime = 2f;
 
     // Enemies: health, speed, weapon damage, fire rate, shot speed, reach (AIPath end distance), XP, essence
     public const float MeleeHealth = 30f, MeleeSpeed = 2f, MeleeDamage = 5f, MeleeRate = 1f, MeleeReach = 0.6f, MeleeAttackRadius = 1.2f;

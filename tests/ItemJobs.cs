@@ -96,7 +96,7 @@ public class ItemJobs : Play
 
     [Fact] public void I2_HolyFire() => Two("Holy Fire", () => P.BurnChance, 10, 20);
 
-    [Fact] public void I2_Invigorator() => Two("Invigorator", () => ThePlayer.weapon.FireRate, 3.75f, 5.25f);
+    [Fact] public void I2_Invigorator() => Two("Invigorator", () => ThePlayer.weapon.FireRate, 2.5f, 3.5f);
 
     [Fact] public void I2_JadeCleaver() => Two("Jade Cleaver", () => P.ArmorBreak, 2, 4);
 

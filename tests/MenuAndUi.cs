@@ -104,6 +104,8 @@ public class MenuAndUi : Play
         Assert.Equal(1f, ThePlayer.weapon.Size);
         Assert.Equal(0, GameAssets.Items["Sizer"].StackAmount);
         Do("wait 1.1");
+        Give("Sizer");
+        ThePlayer.GainXp(1000);
         ThePlayer.TakeDamage(1000, Color.white);
         Assert.Contains("\"You died\"", Screen());
         Do("click Menu", "wait 0.5");
@@ -111,6 +113,10 @@ public class MenuAndUi : Play
         Do("wait 0.6");
         Assert.Equal(0, Engine.Scene);
         Arena();
+        Assert.Equal(10f, ThePlayer.weapon.AttackDamage);
+        Give("Sizer");
+        Assert.Equal(1.15f, ThePlayer.weapon.Size, 3);
+        Assert.Single(All<ItemSlot>());
         Do("wait 1", "press escape", "click Quit", "wait 0.5");
         Assert.False(Engine.Quit);
         Assert.Contains("has quit", Do("wait 0.6"));

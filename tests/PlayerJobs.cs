@@ -33,7 +33,7 @@ public class PlayerJobs : Play
     {
         Arena();
         var played = GameManager.instance.audioSource.played;
-        Do("aim 5 0", "wait 0.05", "down mouse0", "wait 1", "up mouse0");
+        Do("aim 5 0", "wait 0.05", "down mouse0", "wait 1.2", "up mouse0");
         Assert.Equal(3, played.Count(c => c == GameAssets.Shot));
         Assert.Equal(3, All<Projectile>().Length);
         Assert.All(All<Projectile>(), s => Assert.True(s.transform.position.x > 1 && Mathf.Abs(s.transform.position.y) < 0.01f));
@@ -74,7 +74,7 @@ public class PlayerJobs : Play
     {
         Arena();
         Melee(3, 0);
-        Do("aim 3 0", "wait 0.05", "down mouse0", "wait 0.5", "up mouse0", "wait 0.2");
+        Do("aim 3 0", "wait 0.05", "down mouse0", "wait 0.7", "up mouse0", "wait 0.2");
         Assert.Equal(6, ThePlayer.Radiance);
         Assert.Contains("bar RadianceBar: 6/100", Screen());
     }
@@ -166,6 +166,12 @@ public class PlayerJobs : Play
         Assert.Equal(110, p.MaxHealth);
         Assert.Equal(11, p.weapon.AttackDamage);
         Assert.Equal(5.5f, p.Speed, 3);
+        Assert.Equal(2.4f, p.weapon.FireRate, 3);
+        while (p.GetLevel() < 7)
+        {
+            p.GainXp(1000);
+        }
+        Assert.Equal(3f, p.weapon.FireRate, 3);
     }
 
     [Fact]
@@ -264,7 +270,7 @@ public class PlayerJobs : Play
         w.Knockback = 9;
         w.procChance.CritChance = 50;
         Do("wait 0.8", "press escape", "click Restart", "wait 1.1");
-        Assert.Equal((10f, 3f, 15f, 1f, 2f, 0f), (w.AttackDamage, w.FireRate, w.Speed, w.Size, w.Knockback, w.procChance.CritChance));
+        Assert.Equal((10f, 2f, 15f, 1f, 2f, 0f), (w.AttackDamage, w.FireRate, w.Speed, w.Size, w.Knockback, w.procChance.CritChance));
     }
 
     [Fact]

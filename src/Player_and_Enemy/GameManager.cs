@@ -132,6 +132,7 @@ public class GameManager : MonoBehaviour
                 Application.Quit();
                 break;
             case 1:
+                gameReset?.Invoke();
                 SceneManager.LoadScene(0);
                 break;
             case 2:
