@@ -49,6 +49,7 @@ public static class Program
             return "";
         }
         string argument = words.Length > 1 ? words[1] : null;
+        int nth = words.Length > 2 && int.TryParse(words[2], out int n) ? n : 1;
         if ((words[0] == "click" || words[0] == "hover") && Engine.FindActive("FadeSquare") != null)
         {
             // The fade square lies over the whole screen and takes the pointer while it is shown.
@@ -70,11 +71,11 @@ public static class Program
             case "aim" when words.Length == 3 && Camera.main != null:
                 Engine.MousePosition = Camera.main.WorldToScreenPoint(new Vector3(Number(words[1]), Number(words[2]), 0));
                 return "";
-            case "click" when Engine.FindActive(argument ?? "")?.GetComponent<Button>() != null:
-                Engine.Step(Engine.FindActive(argument).GetComponent<Button>().onClick.Invoke);
+            case "click" when Engine.FindActive(argument ?? "", nth)?.GetComponent<Button>() != null:
+                Engine.Step(Engine.FindActive(argument, nth).GetComponent<Button>().onClick.Invoke);
                 return "";
             case "hover":
-                Engine.Step(() => Hover(argument == null ? null : Engine.FindActive(argument)));
+                Engine.Step(() => Hover(argument == null ? null : Engine.FindActive(argument, nth)));
                 return "";
             case "wait" when argument != null:
                 Engine.Run(Number(argument));

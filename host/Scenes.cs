@@ -101,6 +101,7 @@ public static class Scenes
         GameObject player = Player();
 
         GameObject inventory = Make("InventoryPanel", canvas);
+        inventory.Add<Image>(("sprite", new Sprite("inventory")));
         DescriptionUI description = inventory.Add<DescriptionUI>(("iconPanel", Picture(inventory.transform, "Icon")),
             ("description", Text(inventory.transform, "Description")), ("itemName", Text(inventory.transform, "ItemName")));
         inventory.SetActive(false);

@@ -114,7 +114,7 @@ namespace UnityEngine
 
         public static IEnumerable<GameObject> Objects() => objects.Where(go => !go.destroyed && !go.IsPrefab);
 
-        public static GameObject FindActive(string name) => Objects().FirstOrDefault(go => go.name == name && go.activeInHierarchy);
+        public static GameObject FindActive(string name, int nth = 1) => Objects().Where(go => go.name == name && go.activeInHierarchy).ElementAtOrDefault(nth - 1);
 
         internal static void Register(GameObject go) => objects.Add(go);
 

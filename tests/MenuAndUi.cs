@@ -60,18 +60,19 @@ public class MenuAndUi : Play
     {
         Arena();
         Give("Leech");
-        Do("wait 1", "press tab", "hover ItemSlot(Clone)");
+        Give("Old Armor");
+        Do("wait 1", "press tab", "hover ItemSlot(Clone) 2");
         Assert.Equal(0, Time.timeScale);
         string s = Screen();
-        Assert.Contains("image Icon: Leech", s);
-        Assert.Contains("text ItemName: \"Leech\"", s);
-        Assert.Contains("text Description: \"Heal by", s);
+        Assert.Contains("image InventoryPanel: inventory", s);
+        Assert.Contains("image Icon: Old Armor", s);
+        Assert.Contains("text ItemName: \"Old Armor\"", s);
+        Assert.Contains("text Description: \"More defense", s);
         s = Do("hover", "show");
         Assert.DoesNotContain("image Icon", s);
         Assert.DoesNotContain("text ItemName", s);
         Assert.DoesNotContain("text Description", s);
-        Do("press tab");
-        Assert.False(GameManager.instance.inventoryUI.gameObject.activeSelf);
+        Assert.DoesNotContain("InventoryPanel", Do("press tab", "show"));
         Assert.Equal(1, Time.timeScale);
     }
 
