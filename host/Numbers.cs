@@ -22,6 +22,6 @@ public static class Numbers
     public static readonly int[] LateSpawnWeights = { 25, 50, 75, 100 };
 
     // World
-    public const float ArenaRadius = 30f, WallRadius = 2.5f, HarvesterRadius = 3f, MineRadius = 0.5f;
+    public const float ArenaRadius = 36f, WallRadius = 6f, HarvesterRadius = 3f, MineRadius = 0.5f;
     public const float ExplosionRadius = 3f, ExplosionPower = 5f, BookCircle = 2f, DamageTextTime = 0.6f, HarvesterChestTime = 1f;
 }

@@ -69,6 +69,18 @@ public class EnemyJobs : Play
     }
 
     [Fact]
+    public void W1_EnemiesSpawnInsideTheWallRingWhenThePlayerStandsAtIt()
+    {
+        Arena(waves: true);
+        Do("seed 2", "down d", "wait 6");
+        for (int i = 0; i < 20; i++)
+        {
+            Do("wait 1");
+            Assert.All(All<Enemy>(), e => Assert.True(e.transform.position.magnitude < Numbers.ArenaRadius));
+        }
+    }
+
+    [Fact]
     public void W2_BossEveryFifthWaveThenArrowToLastEnemies()
     {
         Arena(waves: true);
