@@ -68,8 +68,8 @@ public static class Program
                 Engine.Step();
                 Engine.SetButton(buttons[argument], false);
                 return "";
-            case "aim" when words.Length == 3 && Camera.main != null:
-                Engine.MousePosition = Camera.main.WorldToScreenPoint(new Vector3(Number(words[1]), Number(words[2]), 0));
+            case "aim" when words.Length == 3 && Camera.main != null && Number(words[1], out float x) && Number(words[2], out float y):
+                Engine.MousePosition = Camera.main.WorldToScreenPoint(new Vector3(x, y, 0));
                 return "";
             case "click" when Engine.FindActive(argument ?? "", nth)?.GetComponent<Button>() != null:
                 Engine.Step(Engine.FindActive(argument, nth).GetComponent<Button>().onClick.Invoke);
@@ -77,11 +77,11 @@ public static class Program
             case "hover":
                 Engine.Step(() => Hover(argument == null ? null : Engine.FindActive(argument, nth)));
                 return "";
-            case "wait" when argument != null:
-                Engine.Run(Number(argument));
+            case "wait" when Number(argument, out float seconds):
+                Engine.Run(seconds);
                 return Engine.Quit ? "The game has quit.\n" : "";
-            case "seed" when argument != null:
-                UnityEngine.Random.InitState(int.Parse(argument));
+            case "seed" when int.TryParse(argument, out int seed):
+                UnityEngine.Random.InitState(seed);
                 return "";
             case "show":
                 return $"--- scene {Engine.Scene}, frame {Engine.Frame} ---\n{Engine.Describe()}";
@@ -102,8 +102,8 @@ public static class Program
         }
     }
 
-    private static float Number(string text)
+    private static bool Number(string text, out float value)
     {
-        return float.Parse(text, CultureInfo.InvariantCulture);
+        return float.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out value) && float.IsFinite(value);
     }
 }

@@ -10,6 +10,8 @@ public class MenuAndUi : Play
     public void M1_MenuFadesInAndStartLoadsArena()
     {
         Assert.Contains("image FadeSquare", Screen());
+        Assert.Equal("Unknown or unusable command: seed x\nUnknown or unusable command: wait 1,2\nUnknown or unusable command: aim 1 y\n",
+            Do("seed x", "wait 1,2", "aim 1 y"));
         Do("wait 1.2");
         Assert.DoesNotContain("FadeSquare", Screen());
         Do("click Start", "wait 0.5");
