@@ -49,7 +49,8 @@ public class Chests : Play
         Assert.Contains($"text Essence: \"{Mathf.RoundToInt(ThePlayer.EssenceHeld)}\"", Screen());
         Do("press e");
         Assert.Equal("chest opened", sprite.sprite.name);
-        Assert.Contains(All<ItemPickup>(), p => p.GetItem() == GameAssets.RegularDrops[0] && p.transform.position == new Vector3(3, -2));
+        Do("press e");
+        Assert.Single(All<ItemPickup>(), p => p.GetItem() == GameAssets.RegularDrops[0] && p.transform.position == new Vector3(3, -2));
         Do("wait 4");
         Assert.Contains("text Price: \"$70\"", Screen());
     }

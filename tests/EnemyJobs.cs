@@ -152,6 +152,13 @@ public class EnemyJobs : Play
         Do("down w", "wait 0.6", "up w", "wait 1.4");
         Assert.True(Sounds("attack") > 1);
         Assert.True(ThePlayer.CurrentHealth < 100);
+        Vector3 mid = (ranged.transform.position + ThePlayer.transform.position) / 2;
+        GameObject wall = Builder.Make("Pillar", null, mid.x, mid.y, "Obstacle");
+        wall.Circle(1);
+        int seen = Sounds("attack");
+        Do("wait 3");
+        Assert.Equal(seen, Sounds("attack"));
+        Object.Destroy(wall);
         Die(ranged);
         int shots = Sounds("attack");
         Vector3 p = ThePlayer.transform.position;
@@ -181,6 +188,12 @@ public class EnemyJobs : Play
         Vector3 at = spread.transform.position;
         Assert.Equal(7f, (at - ThePlayer.transform.position).magnitude, 2);
         Assert.Null(Physics2D.OverlapCircle(at, 2, LayerMask.GetMask("Obstacle")));
+        Vector3 c = ThePlayer.transform.position;
+        for (int i = 0; i < 12; i++)
+        {
+            Builder.Make("Pillar", null, c.x + 7 * System.MathF.Cos(i * 0.5236f), c.y + 7 * System.MathF.Sin(i * 0.5236f), "Obstacle").Circle(1);
+        }
+        Assert.True(System.Threading.Tasks.Task.Run(() => Do("wait 4.5")).Wait(20000));
     }
 
     [Fact]
@@ -247,6 +260,11 @@ public class EnemyJobs : Play
         Assert.Equal((3f, 1.2f, Color.blue), (m.Speed, m.weapon.FireRate, m.GetComponent<SpriteRenderer>().color));
         Do("wait 2.02");
         Assert.Equal((5f, 2f, Color.white), (m.Speed, m.weapon.FireRate, m.GetComponent<SpriteRenderer>().color));
+        m.GetComponent<StatusEffectManager>().ApplySlow(1);
+        Do("wait 0.5");
+        m.GetComponent<StatusEffectManager>().ApplySlow(1);
+        Do("wait 2");
+        Assert.Equal((5f, 2f), (m.Speed, m.weapon.FireRate));
         Die(m);
         Enemy e = near[1];
         e.GetComponent<StatusEffectManager>().ApplyBurnDamage(1);
@@ -285,6 +303,10 @@ public class EnemyJobs : Play
         Do("wait 0.25");
         Assert.False(second);
         Assert.Equal(15f, b.CurrentHealth);
+        Spawn(HolyMinePrefab, -5, 0).GetComponent<SigilOfLight>().AssignDamage(10);
+        Enemy[] both = { Foe(RangedPrefab, -5.5f, 0), Foe(RangedPrefab, -4.5f, 0) };
+        Do("wait 0.3");
+        Assert.All(both, e => Assert.Equal(15f, e.CurrentHealth));
     }
 
     [Fact]

@@ -184,6 +184,7 @@ public class MenuAndUi : Play
         var inventory = new Inventory();
         inventory.AddItem(GameAssets.Items["Leech"]);
         inventory.AddItem(item);
+        inventory.AddItem(GameAssets.Items["Sizer"]);
         set.PopulateInventory(inventory);
         string s = Screen();
         Assert.Contains("text D: \"D1\"", s);

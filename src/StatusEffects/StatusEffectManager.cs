@@ -11,6 +11,7 @@ public class StatusEffectManager : MonoBehaviour
     GameObject burnVisual;
     private int slowTicks;
     private int slowStacks;
+    private bool slowed;
     private int poisionTicks;
 
 
@@ -29,7 +30,7 @@ public class StatusEffectManager : MonoBehaviour
 
     public void ApplyBurnDamage(float damagePerSecond)
     {
-        if(burnTicks > 0)
+        if(burnStacks > 0)
         {
             burnTicks = 10;
             burnStacks++;
@@ -44,12 +45,13 @@ public class StatusEffectManager : MonoBehaviour
 
     public void ApplySlow(int amount)
     {
-        if(slowTicks > 0)
+        if(slowed)
         {
             slowTicks = amount;
         } else
         {
             slowTicks = amount;
+            slowed = true;
             spriteRenderer.color = Color.blue;
             StartCoroutine(SlowTick(0.6f));
         }
@@ -81,6 +83,7 @@ public class StatusEffectManager : MonoBehaviour
             yield return new WaitForSeconds(1);
         }
         spriteRenderer.color = Color.white;
+        slowed = false;
 
         entity.Speed = speedBefore;
         entity.weapon.FireRate = fireRateBefore;

@@ -5,6 +5,7 @@ public class Chest : MonoBehaviour, IInteractable
 {
     private float basePrice = 50;
     private float price;
+    private bool opened;
     [SerializeField] private Item item;
     [SerializeField] private GameObject itemPickup;
     [SerializeField] private Sprite openedState;
@@ -48,7 +49,9 @@ public class Chest : MonoBehaviour, IInteractable
 
     private void Open(float essence) {
 
-        if (Mathf.Round(essence) >= price) {
+        if (!opened && Mathf.Round(essence) >= price) {
+
+            opened = true;
 
             Instantiate(itemPickup, (gameObject.transform.position + new Vector3(0, -2, 0)), Quaternion.identity).GetComponent<ItemPickup>().AssignItem(item);
             GetComponent<SpriteRenderer>().sprite = openedState;

@@ -9,7 +9,7 @@ public class SetInventory : MonoBehaviour
     }
     public void PopulateInventory(Inventory inventory)
     {
-        for(int i=0; i < inventory.items.Count; i++)
+        for(int i=0; i < inventory.items.Count && i < children.Length; i++)
         {
             children[i].SetItem(inventory.items[i]);
         }

@@ -5,6 +5,7 @@ public class SigilOfLight : MonoBehaviour
 {
     [SerializeField] private GameObject theMine;
     private float damage;
+    private bool exploding;
 
     private void OnTriggerEnter2D(Collider2D collision) {
         Explode();
@@ -12,6 +13,11 @@ public class SigilOfLight : MonoBehaviour
 
     public void Explode()
     {
+        if (exploding)
+        {
+            return;
+        }
+        exploding = true;
         StartCoroutine(StartExplosion());   
     }
 

@@ -88,7 +88,7 @@ public class RangedEnemy : Enemy
         yield return new WaitForSeconds(time);
         fired = false;
 
-        if (AIPath.reachedDestination)
+        if (AIPath.reachedDestination && playerInSights)
         {
             FireProjectile();
         }

@@ -74,6 +74,7 @@ public class RangedSpread : Enemy
                 if (Physics2D.OverlapCircle(randomPositionInCircle, 2, layermask))
                 {
                     overlap = false;
+                    yield return null;
                 }
                 else
                 {
