@@ -132,7 +132,7 @@ public class Player : Entity
             Radiance = maxRadiance;
             return;
         }
-        Radiance += amount;
+        Radiance = Mathf.Min(Radiance + amount, maxRadiance);
     }
 
     public void GainEssence(float amount)
@@ -152,7 +152,7 @@ public class Player : Entity
     public void GainXp(float _xp)
     {
         experiencePoints += _xp;
-        if(experiencePoints >= xpNeededForNextLevel)
+        while(experiencePoints >= xpNeededForNextLevel)
         {
             experiencePoints -= xpNeededForNextLevel;
             IncreaseXPNeeded();

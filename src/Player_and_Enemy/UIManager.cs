@@ -49,6 +49,7 @@ public class UIManager : MonoBehaviour
     {
         notifyText.text = text;
         notifyText.enabled = true;
+        StopAllCoroutines();
         StartCoroutine(FadeText(notifyText));
     }
 

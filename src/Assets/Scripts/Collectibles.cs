@@ -32,6 +32,11 @@ public class Collectibles : Item
         stackAmount = 0;
         GameManager.gameReset += ResetStacks;
     }
+
+    private void OnDisable()
+    {
+        GameManager.gameReset -= ResetStacks;
+    }
     public int StackAmount
     {
         get { return stackAmount; }

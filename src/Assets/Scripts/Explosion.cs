@@ -32,7 +32,7 @@ public class Explosion : MonoBehaviour
                         catch
                         {
                             Destroy(gameObject);
-                            throw new System.Exception();
+                            throw;
                             
                         }
                         

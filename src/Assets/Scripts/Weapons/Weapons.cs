@@ -197,6 +197,10 @@ public class Weapon : Item
         Lifetime = baseLifetime;
         GameManager.gameReset += ResetStats;
     }
+    private void OnDisable()
+    {
+        GameManager.gameReset -= ResetStats;
+    }
     public void ResetStats()
     {
         AttackDamage = basePhysicalDamage;
