@@ -191,7 +191,7 @@ public class EnemyJobs : Play
         Vector3 c = ThePlayer.transform.position;
         for (int i = 0; i < 12; i++)
         {
-            Builder.Make("Pillar", null, c.x + 7 * System.MathF.Cos(i * 0.5236f), c.y + 7 * System.MathF.Sin(i * 0.5236f), "Obstacle").Circle(1);
+            Builder.Make("Pillar", null, c.x + 7 * System.MathF.Cos(i * System.MathF.PI / 6), c.y + 7 * System.MathF.Sin(i * System.MathF.PI / 6), "Obstacle").Circle(1);
         }
         Assert.True(System.Threading.Tasks.Task.Run(() => Do("wait 4.5")).Wait(20000));
     }
