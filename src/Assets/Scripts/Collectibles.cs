@@ -18,7 +18,7 @@ public class Collectibles : Item
         }
         else
         {
-            GameObject collectibleObject = Instantiate(collectiblePrefab, owner.transform).GetComponent<ItemInstance>().gameObject;
+            GameObject collectibleObject = Instantiate(collectiblePrefab, owner.transform);
             collectibleObject.GetComponent<ItemInstance>().ItemName = getItemName();
             stackAmount++;
             GameManager.instance.appendInventory.AddItem(this);

@@ -19,7 +19,7 @@ public class RadiantShot : ItemInstance
     {
         base.Update();
         mousePosition = Mouse.current.position.ReadValue();
-        worldPos = (Vector2)cam.ScreenToWorldPoint(mousePosition);
+        worldPos = cam.ScreenToWorldPoint(mousePosition);
     }
 
     public override void ItemEffect()

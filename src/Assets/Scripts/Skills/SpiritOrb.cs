@@ -7,7 +7,7 @@ public class SpiritOrb : MonoBehaviour
     private float amount;
     private void Start() {
         rb = GetComponent<Rigidbody2D>();
-        target = GameObject.FindWithTag("Player").gameObject.transform;    
+        target = GameObject.FindWithTag("Player").transform;    
     }
     private void FixedUpdate()
     {
