@@ -67,7 +67,7 @@ public class ProcChance
         leechPercent = oldProcChance.leechPercent;
         critChance = oldProcChance.critChance;
         piercingShotChance = oldProcChance.piercingShotChance;
-        applyMineChance += oldProcChance.applyMineChance;
+        applyMineChance = oldProcChance.applyMineChance;
         mineDamage = oldProcChance.mineDamage;
         spiritChance = oldProcChance.spiritChance;
         spiritAmount = oldProcChance.spiritAmount;
