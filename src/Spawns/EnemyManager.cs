@@ -90,11 +90,11 @@ public class EnemyManager : MonoBehaviour
         if (thePlayer != null && currentEnemies < maxEnemies && currentEnemies < enemiesInWave)
         {
             bool isSafe = false;
-            Vector3 enemySpawntPoint;
+            Vector3 enemySpawnPoint;
             do
             {
-                enemySpawntPoint = new Vector3(thePlayer.transform.position.x, thePlayer.transform.position.y, 0) + Quaternion.Euler(0, 0, Random.Range(0, 360)) * Vector3.up * distanceFromPlayer;
-                if (Physics2D.OverlapCircle(enemySpawntPoint, 2, layermask) != null)
+                enemySpawnPoint = new Vector3(thePlayer.transform.position.x, thePlayer.transform.position.y, 0) + Quaternion.Euler(0, 0, Random.Range(0, 360)) * Vector3.up * distanceFromPlayer;
+                if (Physics2D.OverlapCircle(enemySpawnPoint, 2, layermask) != null)
                 {
                     isSafe = false;
                 }
@@ -112,7 +112,7 @@ public class EnemyManager : MonoBehaviour
                     break;
                 }
             } 
-            Instantiate(enemies[enemyType], enemySpawntPoint, Quaternion.identity);
+            Instantiate(enemies[enemyType], enemySpawnPoint, Quaternion.identity);
             currentEnemies++;
         }
         StartCoroutine("SpawnEnemies");
@@ -157,18 +157,18 @@ public class EnemyManager : MonoBehaviour
         if (wave % 5 == 0)
         {
             bool isSafe = false;
-            Vector3 enemySpawntPoint;
+            Vector3 enemySpawnPoint;
             do
             {
-                enemySpawntPoint = new Vector3(thePlayer.transform.position.x, thePlayer.transform.position.y, 0) + Quaternion.Euler(0, 0, Random.Range(0, 360)) * Vector3.up * distanceFromPlayer;
-                if (Physics2D.OverlapCircle(enemySpawntPoint, 2, layermask) != null)
+                enemySpawnPoint = new Vector3(thePlayer.transform.position.x, thePlayer.transform.position.y, 0) + Quaternion.Euler(0, 0, Random.Range(0, 360)) * Vector3.up * distanceFromPlayer;
+                if (Physics2D.OverlapCircle(enemySpawnPoint, 2, layermask) != null)
                 {
                     isSafe = false;
                 }
                 else isSafe = true;
             } while (!isSafe);
             int randomBoss = Random.Range(0, bosses.Count);
-            Instantiate(bosses[randomBoss], enemySpawntPoint, Quaternion.identity).GetComponent<Enemy>().SetLevel(wave);
+            Instantiate(bosses[randomBoss], enemySpawnPoint, Quaternion.identity).GetComponent<Enemy>().SetLevel(wave);
             maxEnemiesPerWave += 6;
             StartCoroutine(LerpCamera());
             SoulHarvester.sizeScaler += 0.2f;

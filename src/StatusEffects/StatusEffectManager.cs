@@ -12,7 +12,7 @@ public class StatusEffectManager : MonoBehaviour
     private int slowTicks;
     private int slowStacks;
     private bool slowed;
-    private int poisionTicks;
+    private int poisonTicks;
 
 
     private float mineDropChance;

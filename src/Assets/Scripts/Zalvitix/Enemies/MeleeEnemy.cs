@@ -31,10 +31,10 @@ public class MeleeEnemy : Enemy
         Speed = baseSpeed + baseSpeed * .3f * level;
     }
 
-    IEnumerator Attacked(float atatckRate)
+    IEnumerator Attacked(float attackRate)
     {
         attacked = true;
-        yield return new WaitForSeconds(atatckRate);
+        yield return new WaitForSeconds(attackRate);
         attacked = false;
     }
 }
