@@ -13,7 +13,7 @@ public class Overshield : MonoBehaviour
         barrierAmount = 5;
 
         parent = transform.parent.gameObject.GetComponent<Entity>();
-        parent.HasOvershield(gameObject.GetComponent<Overshield>());
+        parent.SetOvershield(gameObject.GetComponent<Overshield>());
     }
 
     private void Start()

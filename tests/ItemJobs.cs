@@ -88,9 +88,9 @@ public class ItemJobs : Play
             Give("Hero Dagger");
             Enemy enemy = Spawn(GameAssets.MeleePrefab, 8, 0).GetComponent<Enemy>();
             Do("wait 0.1");
-            float before = move.ChangeDashCooldown;
+            float before = move.CurrentDashCooldown;
             enemy.TakeDamage(1000, Color.white);
-            Assert.Equal(0.3f * stack, before - move.ChangeDashCooldown, 0.001);
+            Assert.Equal(0.3f * stack, before - move.CurrentDashCooldown, 0.001);
         }
     }
 

@@ -192,7 +192,7 @@ public class Entity : MonoBehaviour
         maxHealth += healthPerLevelMod * level;
     }
 
-    public void HasOvershield(Overshield theShield)
+    public void SetOvershield(Overshield theShield)
     {
         overshield = theShield;
     }
@@ -220,8 +220,8 @@ public class Entity : MonoBehaviour
     {
         if (overshield == null)
         {
-            GameObject temp = Instantiate(GameManager.instance.effectsHandler.overshield, gameObject.transform);
-            temp.GetComponent<Overshield>().AssignHealth(shieldAmount);
+            GameObject shieldObject = Instantiate(GameManager.instance.effectsHandler.overshield, gameObject.transform);
+            shieldObject.GetComponent<Overshield>().AssignHealth(shieldAmount);
             return;
         } else GetOvershield().AssignHealth(shieldAmount);
     }

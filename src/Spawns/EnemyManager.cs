@@ -102,11 +102,11 @@ public class EnemyManager : MonoBehaviour
             } while (!isSafe);
 
 
-            int tempNum = Random.Range(0, enemySpawnValueMax);
+            int spawnRoll = Random.Range(0, enemySpawnValueMax);
             int enemyType = 0;
             for(int i = 0; i < enemySpawnWeight.Length; i++)
             {
-                if(enemySpawnWeight[i] >= tempNum)
+                if(enemySpawnWeight[i] >= spawnRoll)
                 {
                     enemyType = i;
                     break;

@@ -26,7 +26,7 @@ public class Chest : MonoBehaviour, IInteractable
     {
         if (collision.TryGetComponent<PlayerMovement>(out PlayerMovement playerMovement))
         {
-            playerMovement.CheckNearestInteractable(gameObject);
+            playerMovement.SetNearbyInteractable(gameObject);
             UIManager.instance.ChangeInteractText("E: open for " + priceText.text);
             UIManager.instance.EnableInteractText();
         }
@@ -36,7 +36,7 @@ public class Chest : MonoBehaviour, IInteractable
     {
         if (collision.TryGetComponent<PlayerMovement>(out PlayerMovement playerMovement))
         {
-            playerMovement.CheckNearestInteractable(null);
+            playerMovement.SetNearbyInteractable(null);
             UIManager.instance.DisableInteractText();
         }
     }

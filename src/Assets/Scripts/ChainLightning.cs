@@ -21,10 +21,10 @@ public class ChainLightning : MonoBehaviour
         lineRenderer = GetComponent<LineRenderer>();
         ps = GetComponent<ParticleSystem>();
         lineRenderer.material.SetTexture("_MainTex", texture[0]);
-        DoThisFirst();
+        StrikeAndChain();
     }
 
-    void DoThisFirst()
+    void StrikeAndChain()
     {
         if (points != null)
         {

@@ -19,6 +19,6 @@ public class HeroDagger : ItemInstance
 
     private void ReduceCooldowns()
     {
-        playerMovement.ChangeDashCooldown -= 0.3f * StackAmount;
+        playerMovement.CurrentDashCooldown -= 0.3f * StackAmount;
     }
 }

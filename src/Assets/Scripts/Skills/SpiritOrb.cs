@@ -22,7 +22,7 @@ public class SpiritOrb : MonoBehaviour
         target.gameObject.GetComponent<Player>().TryCreateOvershield(amount);
         Destroy(gameObject);
     }
-    public float AssignSpiritAmount
+    public float SpiritAmount
     {
         set
         {

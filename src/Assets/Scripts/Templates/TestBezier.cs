@@ -7,7 +7,7 @@ public class TestBezier : MonoBehaviour
     public Transform [] points;
     void Start()
     {
-        StartCoroutine(HelpMe());
+        StartCoroutine(FollowCurve());
     }
 
     // Update is called once per frame
@@ -21,7 +21,7 @@ public class TestBezier : MonoBehaviour
         
     }
 
-    private IEnumerator HelpMe()
+    private IEnumerator FollowCurve()
     {
         yield return new WaitForSeconds(2f);
         float t = 0;

@@ -215,7 +215,7 @@ public class Enemy : Entity
         if (statusEffectManager.SpiritChance > 0)
         {
             Instantiate(GameManager.instance.effectsHandler.spirits, transform.position + new Vector3(0, 0, -1), Quaternion.identity)
-                .GetComponent<SpiritOrb>().AssignSpiritAmount = statusEffectManager.SpiritAmount;
+                .GetComponent<SpiritOrb>().SpiritAmount = statusEffectManager.SpiritAmount;
         }
     }
 

@@ -5,7 +5,7 @@ using Pathfinding;
 public class SpinnyBoss : Enemy
 {
     private bool fired;
-    private float timeOverTime;
+    private float spinAngle;
     
     private void Start()
     {
@@ -38,7 +38,7 @@ public class SpinnyBoss : Enemy
 
     private void FixedUpdate()
     {
-        timeOverTime += 7f;
+        spinAngle += 7f;
     }   
     
     IEnumerator FirePause(float time)
@@ -48,7 +48,7 @@ public class SpinnyBoss : Enemy
             GameManager.instance.audioSource.PlayOneShot(attackSound, .5f);
             for (int i = 1; i < 6; i++)
             {
-                FireProjectile(i * 72 + timeOverTime);
+                FireProjectile(i * 72 + spinAngle);
             }
             
             yield return new WaitForSeconds(time);

@@ -45,8 +45,8 @@ public class PlayerMovement : MonoBehaviour
     // Aura Ability
     public bool lvl10;
     private bool auraOn;
-    private float tempDamageBefore;
-    private float tempFireRateBefore;
+    private float auraDamageBonus;
+    private float auraFireRateBonus;
     [SerializeField] private ParticleSystem rageParticles,rageExplode;
 
 
@@ -267,7 +267,7 @@ public class PlayerMovement : MonoBehaviour
 
     }
 
-    public void CheckNearestInteractable(GameObject _gameObject)
+    public void SetNearbyInteractable(GameObject _gameObject)
     {
         nearbyInteractable = _gameObject;
         
@@ -278,18 +278,18 @@ public class PlayerMovement : MonoBehaviour
         if (auraOn)
         {
             player.Defense += 10;
-            player.weapon.AttackDamage -= tempDamageBefore;
-            player.weapon.FireRate -= tempFireRateBefore;
+            player.weapon.AttackDamage -= auraDamageBonus;
+            player.weapon.FireRate -= auraFireRateBonus;
             rageParticles.Stop();
             auraOn = false;
         }
         else
         {
             player.Defense -= 10;
-            tempDamageBefore = player.weapon.AttackDamage * 0.4f;
-            tempFireRateBefore = player.weapon.FireRate * 0.25f;
-            player.weapon.AttackDamage += tempDamageBefore;
-            player.weapon.FireRate += tempFireRateBefore;
+            auraDamageBonus = player.weapon.AttackDamage * 0.4f;
+            auraFireRateBonus = player.weapon.FireRate * 0.25f;
+            player.weapon.AttackDamage += auraDamageBonus;
+            player.weapon.FireRate += auraFireRateBonus;
             rageExplode.Play();
             rageParticles.Play();
             auraOn = true;
@@ -343,7 +343,7 @@ public class PlayerMovement : MonoBehaviour
         StartCoroutine(DashCooldown());
     }
 
-    public float ChangeDashCooldown
+    public float CurrentDashCooldown
     {
         get => currentDashCooldown;
         set
